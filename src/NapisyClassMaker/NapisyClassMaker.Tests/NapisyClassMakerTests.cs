@@ -53,6 +53,17 @@ namespace NapisyClassMaker.Tests
             return File.ReadAllText(Path.Combine(m_targetDir, sName)).Replace("\r\n", "\n");
         }
 
+        /// <summary>
+        /// Zapisuje podany plik z napisami i uruchamia program na nim z szablonami z przykladu.
+        /// </summary>
+        private String RunOnInscriptions(String sInscriptions, params String[] options)
+        {
+            String[] args = ExampleArgs(options);
+            args[1] = Path.Combine(m_targetDir, "napisy.txt");
+            File.WriteAllText(args[1], sInscriptions);
+            return Run(args);
+        }
+
         [Fact]
         public void GeneratesHeaderAndSourceFromExample()
         {
@@ -68,6 +79,120 @@ namespace NapisyClassMaker.Tests
                 + "    'd',' ','\\'','x','\\'','\\0','E','r','r','o','r',' ','\\'','x','\\'','\\0','T','R','A','N',\n"
                 + "    'S','L','A','T','E','\\0','T','R','A','N','S','L','A','T','E','\\0',\n};", ReadTarget("Napisy.c"));
             Assert.False(File.Exists(Path.Combine(m_targetDir, "stats.txt")));
+        }
+
+        [Fact]
+        public void ReplaceSectionSpanningLinesReplacesLetters()
+        {
+            RunOnInscriptions("{LANGS | PL}\n{REPLACE | ą=a,\nś=s}\n{START}\nA | ąś\n{END}\n");
+
+            Assert.Contains("{\n    'a','s','\\0',\n};", ReadTarget("Napisy.c"));
+        }
+
+        [Fact]
+        public void PrefixesGoBeforeEveryEnumEntry()
+        {
+            Run(ExampleArgs("-x", "NAP_", "-e", "LANG_"));
+
+            String sHeader = ReadTarget("Napisy.h");
+            Assert.Contains("{\n    LANG_PL = 0,\n    LANG_EN = 1,\n} Jezyki;", sHeader);
+            Assert.Contains("    // napisy tylko w pierwszym jezyku\n    NAP_TYTUL = 0,\n", sHeader);
+            Assert.Contains("    NAP_NOWY = 56,\n} Napisy;", sHeader);
+        }
+
+        [Fact]
+        public void MapOptionNumbersEnumAndListsOffsets()
+        {
+            Run(ExampleArgs("-m"));
+
+            String sHeader = ReadTarget("Napisy.h");
+            Assert.Contains("\n#define ENUM_MAP_NAPISY\n", sHeader);
+            Assert.DoesNotContain("#error", sHeader);
+            Assert.Contains("{\n    // napisy tylko w pierwszym jezyku\n    TYTUL = 0,\n    // napisy we wszystkich jezykach\n"
+                + "    TAK = 1,\n    NIE = 2,\n    ZAPISZ = 3,\n    BLAD = 4,\n    NOWY = 5,\n} Napisy;", sHeader);
+            Assert.Contains("EnumMap[] =\n{\n    0,8,16,24,37,56,\n};", ReadTarget("Napisy.c"));
+        }
+
+        [Theory]
+        [InlineData(2, false)]
+        [InlineData(256, true)]
+        public void UnmappedEnumKeepsOffsets(Int32 iCount, Boolean bMapuj)
+        {
+            String sEntries = String.Concat(Enumerable.Range(0, iCount).Select(i => "N" + i + " | a\n"));
+            RunOnInscriptions("{LANGS | PL}\n{START}\n" + sEntries + "{END}\n", bMapuj ? new[] { "-m" } : new String[0]);
+
+            String sHeader = ReadTarget("Napisy.h");
+            Assert.Contains("\n#ifdef ENUM_MAP_NAPISY\n    #error konflikt definicji ENUM_MAP_NAPISY\n#endif\n", sHeader);
+            Assert.DoesNotContain("#define ENUM_MAP_NAPISY", sHeader);
+            Assert.Contains("    N" + (iCount - 1) + " = " + (2 * (iCount - 1)) + ",\n} Napisy;", sHeader);
+            Assert.Contains("EnumMap[] =\n{\n    \n};", ReadTarget("Napisy.c"));
+        }
+
+        [Fact]
+        public void StatisticsListCharactersByCodeWithFrequencyAndReplacement()
+        {
+            RunOnInscriptions("{LANGS | PL, EN}\n{REPLACE | ą=a}\n{START}\nA | ąb | b\n{END}\n", "-l");
+
+            Assert.Equal("b, 0x62,   2,    \ną, 0x105,  1,    a\n", ReadTarget("stats.txt"));
+        }
+
+        [Fact]
+        public void TargetFolderIsCreatedAndReceivesFiles()
+        {
+            String[] args = ExampleArgs();
+            args[7] = Path.Combine(m_targetDir, "a", "b");
+
+            Assert.EndsWith("OK\n", Run(args));
+            Assert.True(File.Exists(Path.Combine(args[7], "Napisy.h")));
+            Assert.True(File.Exists(Path.Combine(args[7], "Napisy.c")));
+        }
+
+        [Theory]
+        [InlineData]
+        [InlineData("-h")]
+        [InlineData("-help", "-p", "brak.txt", "-h", "brak.h.tpl", "-s", "brak.c.tpl")]
+        public void PrintsOnlyUsage(params String[] args)
+        {
+            Assert.StartsWith("\nUzywanie: NapisyClassMaker [opcje]\n", Run(args));
+        }
+
+        [Theory]
+        [InlineData(1, "Niepoprawna sciezka pliku z napisami")]
+        [InlineData(3, "Niepoprawna sciezka szablonu pliku naglowkowego")]
+        [InlineData(5, "Niepoprawna sciezka szablonu pliku zrodlowego")]
+        public void MissingFilePrintsMessageAndUsage(Int32 iArg, String sMessage)
+        {
+            String[] args = ExampleArgs();
+            args[iArg] = Path.Combine(m_targetDir, "brak.txt");
+
+            Assert.Contains(sMessage + "\n\nUzywanie: NapisyClassMaker [opcje]", Run(args));
+        }
+
+        [Theory]
+        [InlineData("{START}\nA | a\n{END}\n", "Musi byc zdefiniowany przynajmniej jeden jezyk w sekcji LANG")]
+        [InlineData("{SINGLE_START}\nA | a\n{END}\n", "Musi byc zdefiniowany przynajmniej jeden jezyk w sekcji LANG")]
+        [InlineData("{LANGS}\n", "Musi byc zdefiniowany przynajmniej jeden jezyk w sekcji LANG")]
+        [InlineData("{LANGS | ~PL, EN}\n", "Pierwszy język nie może być zablokowany")]
+        public void InvalidLanguagesStopWithMessage(String sInscriptions, String sMessage)
+        {
+            Assert.EndsWith(sMessage + "\n", RunOnInscriptions(sInscriptions));
+            Assert.False(File.Exists(Path.Combine(m_targetDir, "Napisy.h")));
+        }
+
+        [Fact]
+        public void TemplateWithoutClosingBracesPrintsError()
+        {
+            String[] args = ExampleArgs();
+            args[3] = Path.Combine(m_targetDir, "Zly.h.tpl");
+            File.WriteAllText(args[3], "{{ENUM_JEZYKI\n");
+
+            Assert.Contains("Error: Brakujace nawiasy koncowe \"}}\". Sprawdz szablon.\n", Run(args));
+        }
+
+        [Fact]
+        public void MakeNameOfVariableGivesCamelCase()
+        {
+            Assert.Equal("idNapisuGlowny", new NapisyClassMaker(null, null, null, false, false).MakeNameOfVariable("ID_NAPISU glowny"));
         }
     }
 }
