@@ -459,7 +459,7 @@ namespace NapisyClassMaker
                                             if(c>=32 && c<=126) {
                                                 m_sBuilder.Append("'" + m_listaZnakowZakodowanych[x] + "',");
                                             } else {
-                                                m_sBuilder.Append("0x" + ((Int32)m_listaZnakowZakodowanych[x]).ToString("X").PadLeft(2, '0') + ",");
+                                                m_sBuilder.Append("0x" + c.ToString("X").PadLeft(2, '0') + ",");
                                             }
                                             break;
                                     }
@@ -673,7 +673,7 @@ namespace NapisyClassMaker
             for (Int32 n = 0; n < sNapis.Length; n++)
             {
                 // narazie nie uwzględniamy kodowania utf-8 ;-)
-                Char c = ((int)sNapis[n] <= 255 ? sNapis[n] : 'ÿ');
+                Char c = (sNapis[n] <= 255 ? sNapis[n] : 'ÿ');
 
                 if (sBuff.Length == 0)
                 {
