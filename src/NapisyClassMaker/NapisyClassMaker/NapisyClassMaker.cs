@@ -378,8 +378,8 @@ namespace NapisyClassMaker
         /// Możliwe do zastąpienia elementy X przyjmują wartości takie jak ENUM_JEZYKI, ENUM_NAPISY itp.
         /// </summary>
         /// <param name="fileReader"></param>
-        /// <param name="m_sBuilder"></param>
-        public void TworzPlikZSzablonu(StreamReader fileReader, StringBuilder m_sBuilder)
+        /// <param name="sBuilder"></param>
+        public void TworzPlikZSzablonu(StreamReader fileReader, StringBuilder sBuilder)
         {
             String szBuff = String.Empty;
 
@@ -398,16 +398,16 @@ namespace NapisyClassMaker
                             throw new Exception("Brakujace nawiasy koncowe \"}}\". Sprawdz szablon.");
                         }
                         String stringToReplace = szBuff.Substring(iPos, iPosEnd - iPos);
-                        m_sBuilder.Append(szBuff.Substring(0, iPos-2));
+                        sBuilder.Append(szBuff.Substring(0, iPos-2));
                         if (stringToReplace.Equals("ENUM_JEZYKI", StringComparison.InvariantCultureIgnoreCase))
                         {
                             String szBlank = String.Empty;
                             for (Int32 x = 0; x < m_listaJezykowEnum.Count; x++)
                             {
                                 if (x > 0) {
-                                    m_sBuilder.Append(Environment.NewLine);
+                                    sBuilder.Append(Environment.NewLine);
                                 }
-                                m_sBuilder.Append(szBlank + m_listaJezykowEnum[x]);
+                                sBuilder.Append(szBlank + m_listaJezykowEnum[x]);
                                 szBlank = "".PadLeft(iPos - 2, ' ');
                             }
                         }
@@ -423,9 +423,9 @@ namespace NapisyClassMaker
                             for (Int32 x = 0; x < listOfEnums.Count; x++)
                             {
                                 if(x > 0) {
-                                    m_sBuilder.Append(Environment.NewLine);
+                                    sBuilder.Append(Environment.NewLine);
                                 }                                
-                                m_sBuilder.Append(szBlank + listOfEnums[x]);
+                                sBuilder.Append(szBlank + listOfEnums[x]);
                                 szBlank = "".PadLeft(iPos - 2, ' ');
                             }
                         }
@@ -435,31 +435,31 @@ namespace NapisyClassMaker
                             {
                                 if (x > 0 && x % 20 == 0)
                                 {
-                                    m_sBuilder.AppendLine();
-                                    m_sBuilder.Append("".PadLeft(iPos - 2, ' '));
+                                    sBuilder.AppendLine();
+                                    sBuilder.Append("".PadLeft(iPos - 2, ' '));
                                 }
                                 Int32 c =m_listaZnakowZakodowanych[x];
                                 if (c > 255)
                                 {
-                                    m_sBuilder.Append("'ÿ'" + ",");
+                                    sBuilder.Append("'ÿ'" + ",");
                                 }
                                 else
                                 {
                                     switch (c)
                                     {
                                         case 0:
-                                            m_sBuilder.Append("'\\0'" + ",");
+                                            sBuilder.Append("'\\0'" + ",");
                                             break;
                                         case 34:
                                         case 39:
                                         case 92:
-                                            m_sBuilder.Append("'\\" + m_listaZnakowZakodowanych[x] + "',");
+                                            sBuilder.Append("'\\" + m_listaZnakowZakodowanych[x] + "',");
                                             break;
                                         default:
                                             if(c>=32 && c<=126) {
-                                                m_sBuilder.Append("'" + m_listaZnakowZakodowanych[x] + "',");
+                                                sBuilder.Append("'" + m_listaZnakowZakodowanych[x] + "',");
                                             } else {
-                                                m_sBuilder.Append("0x" + c.ToString("X").PadLeft(2, '0') + ",");
+                                                sBuilder.Append("0x" + c.ToString("X").PadLeft(2, '0') + ",");
                                             }
                                             break;
                                     }
@@ -471,11 +471,11 @@ namespace NapisyClassMaker
                             // typ byte może mieć maksymalnie 256 wartości
                             if (m_listaNapisowEnum.Count <= 255 && m_mapujEnumy) 
                             {
-                                m_sBuilder.Append("#define ENUM_MAP_NAPISY");
+                                sBuilder.Append("#define ENUM_MAP_NAPISY");
                             } else {
-								m_sBuilder.AppendLine("#ifdef ENUM_MAP_NAPISY");
-                                m_sBuilder.AppendLine("".PadLeft(iPos - 2, ' ') + "    #error konflikt definicji ENUM_MAP_NAPISY");
-                                m_sBuilder.Append("".PadLeft(iPos - 2, ' ') + "#endif");
+								sBuilder.AppendLine("#ifdef ENUM_MAP_NAPISY");
+                                sBuilder.AppendLine("".PadLeft(iPos - 2, ' ') + "    #error konflikt definicji ENUM_MAP_NAPISY");
+                                sBuilder.Append("".PadLeft(iPos - 2, ' ') + "#endif");
                             }
                         }
                         else if (stringToReplace.Equals("ENUM_MAP", StringComparison.InvariantCultureIgnoreCase))
@@ -487,20 +487,20 @@ namespace NapisyClassMaker
                                 {
                                     if (x > 0 && x % 20 == 0)
                                     {
-                                        m_sBuilder.AppendLine();
-                                        m_sBuilder.Append("".PadLeft(iPos - 2, ' '));
+                                        sBuilder.AppendLine();
+                                        sBuilder.Append("".PadLeft(iPos - 2, ' '));
                                     }
-                                    m_sBuilder.Append(m_listaEnumMap[x] + ",");
+                                    sBuilder.Append(m_listaEnumMap[x] + ",");
                                 }
                             }
                         }
 
                         // pozostala czesc linii
-                        m_sBuilder.AppendLine(szBuff.Substring(iPosEnd + 2));                        
+                        sBuilder.AppendLine(szBuff.Substring(iPosEnd + 2));                        
                     }
                     else
                     {
-                        m_sBuilder.AppendLine(szBuff);
+                        sBuilder.AppendLine(szBuff);
                     }
                 }
             }
