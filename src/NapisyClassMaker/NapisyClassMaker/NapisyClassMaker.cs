@@ -122,10 +122,10 @@ namespace NapisyClassMaker
 
                                 if (section.StartsWith("LANGS"))
                                 {
-                                    String[] splitByDash = section.Split('|'); 
-                                    if (splitByDash.Length == 2)
+                                    String[] splitByPipe = section.Split('|'); 
+                                    if (splitByPipe.Length == 2)
                                     {
-                                        String[] buffLangCodes = splitByDash[1].Split(',');
+                                        String[] buffLangCodes = splitByPipe[1].Split(',');
                                         foreach (String code in buffLangCodes)
                                         {
                                             m_langCodes.Add(code.Trim());
@@ -144,15 +144,15 @@ namespace NapisyClassMaker
                                 }
                                 else if (section.StartsWith("REPLACE"))
                                 {
-                                    String[] splitByDash = section.Split('|'); 
-                                    if (splitByDash.Length == 2)
+                                    String[] splitByPipe = section.Split('|'); 
+                                    if (splitByPipe.Length == 2)
                                     {
-                                        String[] buffLangCodes = splitByDash[1].Split(new Char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                                        foreach (String code in buffLangCodes)
+                                        String[] buffReplacements = splitByPipe[1].Split(new Char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                                        foreach (String replacement in buffReplacements)
                                         {
-                                            if (!code.StartsWith("//~"))
+                                            if (!replacement.StartsWith("//~"))
                                             {
-                                                String[] elementsSplitted = code.Split(new Char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
+                                                String[] elementsSplitted = replacement.Split(new Char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
                                                 if (elementsSplitted.Length == 2)
                                                 {
                                                     String sChar = elementsSplitted[0].Trim();
