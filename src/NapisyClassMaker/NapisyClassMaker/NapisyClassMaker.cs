@@ -638,17 +638,17 @@ namespace NapisyClassMaker
         public String MakeNameOfVariable(String sText)
         {
             String sTextToReturn = String.Empty;
-            Boolean bUpperLettter = false;
+            Boolean bUpperLetter = false;
             for (Int32 i = 0; i < sText.Length; i++)
             {
                 if (sText[i] == ' ' || sText[i] == '_')
                 {
-                    bUpperLettter = true;
+                    bUpperLetter = true;
                 }
-                else if (bUpperLettter == true)
+                else if (bUpperLetter == true)
                 {
                     sTextToReturn += Char.ToUpperInvariant(sText[i]);
-                    bUpperLettter = false;
+                    bUpperLetter = false;
                 }
                 else
                 {
